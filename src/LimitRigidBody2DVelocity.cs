@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class LimitRigidBody2DVelocity : MonoBehaviour {
+
+    //variables
+    private Rigidbody2D rb;
+    private float MaxSqrMagnitude = 15;
+
+    //common start and update methods
+    void Start () {
+        rb = GetComponent<Rigidbody2D>();
+    }
+    /// <summary>
+    /// Each physics step caps the body's speed at 15 units per second.
+    /// </summary>
+    void FixedUpdate () {
+        rb.velocity = Vector2.ClampMagnitude(rb.velocity, MaxSqrMagnitude);
+    }
+}
