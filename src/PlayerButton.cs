@@ -16,11 +16,11 @@ public class PlayerButton : MonoBehaviour
 
     public void PressedFXOn()
     {
-        
+        PressedHighLight.SetActive(true);
     }
     public void PressedFXOff()
     {
-        
+        PressedHighLight.SetActive(false);
     }
 
 }
