@@ -51,9 +51,9 @@ public class BonusMessageHandler : MonoBehaviour {
 		
 		//to make sure the text mesh is the right scale if we come back from another level
 		BonusTextMeshes[thisTextMeshIndex].transform.localScale = OriginalScale * sizeMultiplier;
-		// This looks up ScaleFXOnEnable on this handler's object, not on the text mesh.
-		if (GetComponent<ScaleFXOnEnable>()) {
-			GetComponent<ScaleFXOnEnable>().SetNewOriginalScale(OriginalScale * sizeMultiplier);
+		// The text mesh's pop effect eases back to this scale.
+		if (BonusTextMeshes[thisTextMeshIndex].GetComponent<ScaleFXOnEnable>()) {
+			BonusTextMeshes[thisTextMeshIndex].GetComponent<ScaleFXOnEnable>().SetNewOriginalScale(OriginalScale * sizeMultiplier);
 		}
 		
 		BonusTextMeshes [thisTextMeshIndex].gameObject.SetActive (true);

@@ -1113,7 +1113,7 @@ public class GameMaster : MonoBehaviour {
             if (P2IsHeadless) {
                 MovementAddedForceAdjusted *= ReducedMovementMultiplier;
             }
-            if (P2TorsoRB.transform.position.x > -1f) {
+            if (P2TorsoRB.transform.position.x < -1f) {
                 P2TorsoRB.AddForce(MovementAddedForceAdjusted * Mathf.Abs(P2TorsoRB.transform.position.x * MovementAddedForceDistanceMultiplier) * Time.fixedDeltaTime);
             } else {
                 P2TorsoRB.AddForce(MovementAddedForceAdjusted * Time.fixedDeltaTime);
@@ -2206,7 +2206,7 @@ public class GameMaster : MonoBehaviour {
     }
 
     public void PlayButtonUpSound() {
-        AudioController.AC.PlayPunchSound();
+        AudioController.AC.PlayButtonUpSound();
     }
 
     public void TurnAnnouncerVoiceOnOff() {

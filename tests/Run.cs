@@ -1,6 +1,9 @@
 using System;
 using System.IO;
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
@@ -17,12 +20,32 @@ public class Run
     public Run(string prefsFile = null, int seed = 1)
     {
         Engine.Reset();
-        // The engine and the game keep static state, as a new process would have it.
-        foreach (Type t in typeof(GameMaster).Assembly.GetTypes().Concat(typeof(Engine).Assembly.GetTypes()))
-            if (!t.Name.Contains('<') && !t.IsGenericTypeDefinition) t.TypeInitializer?.Invoke(null, null);
+        ResetStatics();
         UnityEngine.Random.InitState(seed);
         PrefsFile = prefsFile ?? Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".txt");
         Do(() => Host = new Host(PrefsFile));
+    }
+
+    static List<KeyValuePair<FieldInfo, object>> initial;
+
+    /// <summary>The engine and the game keep static state: it goes back to what a new process has.</summary>
+    static void ResetStatics()
+    {
+        if (initial == null)
+        {
+            initial = new List<KeyValuePair<FieldInfo, object>>();
+            foreach (Type t in typeof(GameMaster).Assembly.GetTypes().Concat(typeof(Engine).Assembly.GetTypes()).Where(t => !t.Name.Contains('<')))
+            {
+                RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                    if (!f.IsLiteral && !f.IsInitOnly) initial.Add(new KeyValuePair<FieldInfo, object>(f, f.GetValue(null)));
+            }
+        }
+        foreach (KeyValuePair<FieldInfo, object> f in initial)
+        {
+            f.Key.SetValue(null, f.Value);
+            if (f.Value != null && !(f.Value is Array)) f.Value.GetType().GetMethod("Clear", Type.EmptyTypes)?.Invoke(f.Value, null);
+        }
     }
 
     static string Do(Action action)
