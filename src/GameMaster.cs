@@ -887,6 +887,8 @@ public class GameMaster : MonoBehaviour {
             PlayerPrefs.SetFloat("TimeAfterLatestAd", 0f);
             AdsByUnity.ABU.ShowAd(levelToLoadAfterAd);
         }
+        // This scene's time is counted now, so the reload's StoreTimeSinceLatestAd does not add it again.
+        TimeAtGameStart = Time.time;
 
         Debug.Log(PlayerPrefs.GetFloat("TimeAfterLatestAd"));
     }

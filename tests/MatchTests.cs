@@ -89,6 +89,7 @@ public class MatchTests
     public void LosingARoundShowsTheWinnerInSlowMotionAndReloadsWithLivesKept()
     {
         Run run = Run.InRound();
+        float winner = Pos("P2Torso").x;
         run.Cmd("enter P1Torso Lava\nwait 0.2");
         Assert.Equal(0.1f, Time.timeScale, 3);
         Assert.All(Run.Obj("P1").GetComponentsInChildren<SpriteRenderer>(), s => Assert.Equal(Run.Obj("HueRandomizer").GetComponent<HueRandomizer>().LosingColor, s.color));
@@ -96,7 +97,7 @@ public class MatchTests
         Assert.Equal(2, GameMaster.GM.ScoreUIScript.GetScoreP1());
         Assert.EndsWith("WINS!", Engine.Objects.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<tk2dTextMesh>()).First(m => m != null).text);
         Assert.True(Run.Shown("VictoryParticle0"));
-        Assert.True(Math.Abs(Pos("P2Torso").x - Pos("VictoryParticle0").x) < 0.5f);
+        Assert.Equal(winner, Pos("VictoryParticle0").x, 3);
         Assert.True(Run.Obj("MusicPlayer").GetComponent<AudioSource>().volume < 0.5f);
         float zoom = Run.Obj("Main Camera").GetComponent<tk2dCamera>().ZoomFactor;
         run.Cmd("wait 1");

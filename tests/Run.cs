@@ -77,7 +77,7 @@ public class Run
     public static Run InRound(string start = "StartGameP1", int seed = 1)
     {
         Run run = AtMenu(null, seed);
-        run.Cmd("click GameMaster." + start + "\nwait 1.2");
+        run.Cmd("click GameMaster." + start + "\nwait 1.5");
         return run;
     }
 
