@@ -40,7 +40,7 @@ public class Host
                     if (!Engine.Trigger(Find(w[1]), Find(w[2]))) Console.WriteLine("no contact: their layers ignore each other");
                     break;
                 case "apppause": Engine.ApplicationPause(bool.Parse(w[1])); break;
-                case "show": if (w.Length > 1) ShowObject(Find(w[1])); else ShowScreen(); break;
+                case "show": if (w.Length > 1) ShowObject(Find(string.Join(" ", w.Skip(1)))); else ShowScreen(); break;
                 case "sounds": Sounds(); break;
                 case "quit": return false;
                 default: Console.WriteLine("unknown command: " + w[0]); break;

@@ -1,9 +1,9 @@
 using UnityEngine;
 using Xunit;
+using static Run;
 
 public class ControlTests
 {
-    static Rigidbody2D Body(string name) { return Run.Obj(name).GetComponent<Rigidbody2D>(); }
 
     [Fact]
     public void HoldingAKeyTurnsLimbsPushesTheTorsoAndLightsItsButton()
@@ -14,13 +14,13 @@ public class ControlTests
         Assert.True(Body("P1RightLeg").angularVelocity < -50f);
         Assert.True(Body("P1LeftArm").angularVelocity < 0f && Body("P1RightArm").angularVelocity < 0f);
         Assert.Matches("sound AudioController [56]\\s*$", pressed);
-        Assert.True(Run.Shown("P1RightButtonLight"));
+        Assert.True(Shown("P1RightButtonLight"));
         float burst = Body("P1RightLeg").angularVelocity;
         run.Cmd("wait 0.3");
         Assert.True(Body("P1RightLeg").angularVelocity < burst);
         Assert.True(Body("P1Torso").velocity.x > 5f);
         run.Cmd("release D\nwait 0.04");
-        Assert.False(Run.Shown("P1RightButtonLight"));
+        Assert.False(Shown("P1RightButtonLight"));
 
         run.Cmd("press A\nwait 0.3\nrelease A");
         Assert.True(Body("P1LeftLeg").angularVelocity > 50f);
@@ -31,7 +31,7 @@ public class ControlTests
     public void PlayerTwoHoldingRightGetsPlayerOnesPushAtTheSamePlace()
     {
         Run run = Run.InRound("StartGameP2");
-        Run.Obj("P1Torso").transform.position = new Vector3(3f, 0f, 0f);
+        Obj("P1Torso").transform.position = new Vector3(3f, 0f, 0f);
         run.Cmd("press D\npress RightArrow\nwait 0.2");
         Assert.True(Body("P2Torso").velocity.x > 1f);
         Assert.Equal(Body("P1Torso").velocity.x, Body("P2Torso").velocity.x, 3);
@@ -42,18 +42,18 @@ public class ControlTests
     {
         Run run = Run.InRound();
         run.Cmd("touch 1 1000 300\nwait 0.3");
-        Assert.True(Run.Shown("P1RightButtonLight"));
+        Assert.True(Shown("P1RightButtonLight"));
         Assert.True(Body("P1RightLeg").angularVelocity < -50f);
         Assert.True(Body("P1Torso").velocity.x > 5f);
         run.Cmd("lift 1\nwait 0.1");
-        Assert.False(Run.Shown("P1RightButtonLight"));
+        Assert.False(Shown("P1RightButtonLight"));
         float speed = Body("P1Torso").velocity.x;
         run.Cmd("wait 0.2");
         Assert.Equal(speed, Body("P1Torso").velocity.x, 3);
 
         Run two = Run.InRound("StartGameP2");
         two.Cmd("touch 2 1100 300\nwait 0.3");
-        Assert.True(Run.Shown("P2RightButtonLight"));
+        Assert.True(Shown("P2RightButtonLight"));
         Assert.True(Body("P2Torso").velocity.x > 1f);
     }
 
@@ -65,7 +65,7 @@ public class ControlTests
         {
             run.Cmd("touch " + q + " " + (q * 320 + 160) + " 300\nwait 0.05");
             foreach (string b in new[] { "P1LeftButton", "P1RightButton", "P2LeftButton", "P2RightButton" })
-                if (Run.Shown(b + "Light")) lit[q] = b;
+                if (Shown(b + "Light")) lit[q] = b;
             run.Cmd("lift " + q + "\nwait 0.05");
         }
         return lit;

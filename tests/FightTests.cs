@@ -1,10 +1,9 @@
 using UnityEngine;
 using Xunit;
+using static Run;
 
 public class FightTests
 {
-    static GameObject Obj(string name) { return Run.Obj(name); }
-    static Rigidbody2D Body(string name) { return Obj(name).GetComponent<Rigidbody2D>(); }
     static HingeJoint2D Joint(string name) { return Obj(name).GetComponent<HingeJoint2D>(); }
 
     [Fact]
@@ -30,7 +29,7 @@ public class FightTests
         Assert.False(Joint("P1LeftHand").enabled);
         Assert.Equal(0f, Time.timeScale);
         Assert.True(Obj("Main Camera").GetComponent<tk2dCamera>().ZoomFactor > zoom);
-        Assert.True(Run.Shown("StrikeParticle0") && Run.Shown("ExplosionParticle0"));
+        Assert.True(Shown("StrikeParticle0") && Shown("ExplosionParticle0"));
         Assert.Matches("sound AudioController 18\\s+sound AudioController ([7-9]|1[0-3])\\s", strike);
         Assert.Equal(1.2f, GameMaster.GM.GetStrikeForceMultiplierP1(), 3);
         run.Cmd("wait 0.1");

@@ -2,6 +2,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Run;
 
 public class LaunchTests
 {
@@ -15,14 +16,15 @@ public class LaunchTests
         Assert.Contains("MenuScreen", output);
         Assert.Contains("sound AudioController 14", output);
         Assert.Contains("sound MusicPlayer 0", output);
-        Assert.True(Run.Shown("Level0"));
-        Assert.False(Run.Shown("Level1"));
+        Assert.True(Shown("Level0"));
+        Assert.False(Shown("Level1"));
         Assert.True(PlayerPrefs.HasKey("EOOSRArrayIndexes"));
+        Assert.Single(new[] { "P1Face0", "P1Face1" }, f => Obj(f).GetComponent<SpriteRenderer>().enabled);
         Assert.Single(Engine.Objects, g => g.name == "AudioController");
         Assert.Single(Engine.Objects, g => g.name == "MusicPlayer");
         Assert.Single(Engine.Objects, g => g.name == "AudioBetweenScenes");
 
-        Text intro = Run.Obj("IntroText").GetComponent<Text>();
+        Text intro = Obj("IntroText").GetComponent<Text>();
         // The fade waits on scaled time, which the menu stops: it runs in the first round.
         run.Cmd("wait 3\nclick GameMaster.StartGameP1\nwait 3");
         Assert.Equal(1f, intro.color.a);

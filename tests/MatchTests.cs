@@ -2,22 +2,20 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Run;
 
 public class MatchTests
 {
-    static Vector3 Pos(string name) { return Run.Obj(name).transform.position; }
-    static Rigidbody2D Body(string name) { return Run.Obj(name).GetComponent<Rigidbody2D>(); }
-    static void Place(string name, float x) { Run.Obj(name).transform.position = new Vector3(x, 0f, 0f); Body(name).velocity = Vector2.zero; }
 
     [Fact]
     public void OnePlayerRoundCountsDownTauntsAndTheComputerHeadsForPlayerOne()
     {
         Run run = Run.AtMenu();
-        Color ground = Run.Obj("Level0Ground").GetComponent<SpriteRenderer>().color;
+        Color ground = Obj("Level0Ground").GetComponent<SpriteRenderer>().color;
         string ready = run.Cmd("click GameMaster.StartGameP1\nwait 0.4\nshow");
         Assert.Contains("text ReadyText: ROUND ONE!", ready);
         // HueRandomizer: a new hue for the level, same saturation, brightness and alpha.
-        Color now = Run.Obj("Level0Ground").GetComponent<SpriteRenderer>().color;
+        Color now = Obj("Level0Ground").GetComponent<SpriteRenderer>().color;
         float h0, s0, v0, h1, s1, v1;
         Color.RGBToHSV(ground, out h0, out s0, out v0);
         Color.RGBToHSV(now, out h1, out s1, out v1);
@@ -31,7 +29,7 @@ public class MatchTests
         Assert.Contains("sound AudioController 22", fight);
         Assert.Contains("sound AudioController 27", fight);
         Assert.True(Pos("BonusText0").x < Pos("P1Torso").x && Pos("BonusText1").x > Pos("P2Torso").x);
-        Assert.NotEqual(Run.Obj("BonusText0").GetComponent<tk2dTextMesh>().text, Run.Obj("BonusText1").GetComponent<tk2dTextMesh>().text);
+        Assert.NotEqual(Obj("BonusText0").GetComponent<tk2dTextMesh>().text, Obj("BonusText1").GetComponent<tk2dTextMesh>().text);
 
         float start = Pos("P2Torso").x;
         run.Cmd("wait 0.3");
@@ -71,8 +69,8 @@ public class MatchTests
     public void TwoPlayerRoundMovesPlayerTwoByTheArrowsOnly()
     {
         Run run = Run.InRound("StartGameP2");
-        Assert.True(Run.Shown("PointerP2") && Run.Shown("HoldButtonTextP2"));
-        Assert.False(Run.Shown("HoldButtonTextP1Right"));
+        Assert.True(Shown("PointerP2") && Shown("HoldButtonTextP2"));
+        Assert.False(Shown("HoldButtonTextP1Right"));
         run.Cmd("wait 0.5");
         Assert.Equal(0f, Body("P2Torso").velocity.x);
         run.Cmd("press LeftArrow\nwait 0.3\nrelease LeftArrow");
@@ -92,22 +90,22 @@ public class MatchTests
         float winner = Pos("P2Torso").x;
         run.Cmd("enter P1Torso Lava\nwait 0.2");
         Assert.Equal(0.1f, Time.timeScale, 3);
-        Assert.All(Run.Obj("P1").GetComponentsInChildren<SpriteRenderer>(), s => Assert.Equal(Run.Obj("HueRandomizer").GetComponent<HueRandomizer>().LosingColor, s.color));
-        Assert.Equal(Color.white, Run.Obj("P2Torso").GetComponent<SpriteRenderer>().color);
+        Assert.All(Obj("P1").GetComponentsInChildren<SpriteRenderer>(), s => Assert.Equal(Obj("HueRandomizer").GetComponent<HueRandomizer>().LosingColor, s.color));
+        Assert.Equal(Color.white, Obj("P2Torso").GetComponent<SpriteRenderer>().color);
         Assert.Equal(2, GameMaster.GM.ScoreUIScript.GetScoreP1());
         Assert.EndsWith("WINS!", Engine.Objects.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<tk2dTextMesh>()).First(m => m != null).text);
-        Assert.True(Run.Shown("VictoryParticle0"));
+        Assert.True(Shown("VictoryParticle0"));
         Assert.Equal(winner, Pos("VictoryParticle0").x, 3);
-        Assert.True(Run.Obj("MusicPlayer").GetComponent<AudioSource>().volume < 0.5f);
-        float zoom = Run.Obj("Main Camera").GetComponent<tk2dCamera>().ZoomFactor;
+        Assert.True(Obj("MusicPlayer").GetComponent<AudioSource>().volume < 0.5f);
+        float zoom = Obj("Main Camera").GetComponent<tk2dCamera>().ZoomFactor;
         run.Cmd("wait 1");
-        Assert.True(Run.Obj("Main Camera").GetComponent<tk2dCamera>().ZoomFactor > zoom);
+        Assert.True(Obj("Main Camera").GetComponent<tk2dCamera>().ZoomFactor > zoom);
         Assert.True(Math.Abs(Pos("Main Camera").x - Pos("P2Torso").x) < Math.Abs(Pos("P2Torso").x));
 
         string next = run.Cmd("wait 1.8\nshow");
         Assert.Contains("text ReadyText: ROUND TWO!", next);
-        Assert.False(Run.Shown("LifeP1_2"));
-        Assert.True(Run.Shown("LifeP1_1") && Run.Shown("LifeP2_2"));
+        Assert.False(Shown("LifeP1_2"));
+        Assert.True(Shown("LifeP1_1") && Shown("LifeP2_2"));
     }
 
     [Fact]

@@ -3,10 +3,10 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static Run;
 
 public class MenuTests
 {
-    static GameObject Obj(string name) { return Run.Obj(name); }
     static AudioSource[] Sources(string name) { return Obj(name).GetComponents<AudioSource>(); }
 
     [Fact]
@@ -14,7 +14,7 @@ public class MenuTests
     {
         Run menu = Run.AtMenu();
         menu.Cmd("press P\nwait 0.1\nrelease P\nwait 0.1");
-        Assert.False(Run.Shown("PauseMenu"));
+        Assert.False(Shown("PauseMenu"));
 
         Run run = Run.InRound();
         string paused = run.Cmd("press P\nwait 0.1\nrelease P\nwait 0.1\nshow\nsounds");
@@ -27,7 +27,7 @@ public class MenuTests
         Assert.DoesNotMatch("sound AudioController (7|8|9|1[0-3])\\b", resumed);
 
         run.Cmd("apppause true");
-        Assert.True(GameMaster.GM.GetIsPaused() && Run.Shown("PauseMenu"));
+        Assert.True(GameMaster.GM.GetIsPaused() && Shown("PauseMenu"));
         run.Cmd("click GameMaster.ResumeGame\nenter P1Torso Lava\npress P\nwait 0.1\nrelease P\nwait 0.1");
         Assert.False(GameMaster.GM.GetIsPaused());
     }
@@ -37,15 +37,15 @@ public class MenuTests
     {
         Run run = Run.AtMenu();
         run.Cmd("click GameMaster.ToSettingsMenu");
-        Assert.True(Run.Shown("SettingsScreen") && Run.Shown("SettingsGameplay") && !Run.Shown("MenuScreen"));
+        Assert.True(Shown("SettingsScreen") && Shown("SettingsGameplay") && !Shown("MenuScreen"));
         run.Cmd("click GameMaster.ToAudioSettings");
-        Assert.True(Run.Shown("SettingsAudio") && !Run.Shown("SettingsGameplay") && !Run.Shown("SettingsInfo"));
+        Assert.True(Shown("SettingsAudio") && !Shown("SettingsGameplay") && !Shown("SettingsInfo"));
         run.Cmd("click GameMaster.ToInfoSettings");
-        Assert.True(Run.Shown("SettingsInfo") && !Run.Shown("SettingsAudio"));
+        Assert.True(Shown("SettingsInfo") && !Shown("SettingsAudio"));
         run.Cmd("click GameMaster.ToGameplaySettings");
-        Assert.True(Run.Shown("SettingsGameplay") && !Run.Shown("SettingsInfo"));
+        Assert.True(Shown("SettingsGameplay") && !Shown("SettingsInfo"));
         run.Cmd("click GameMaster.ToMainMenu");
-        Assert.True(Run.Shown("MenuScreen") && !Run.Shown("SettingsScreen"));
+        Assert.True(Shown("MenuScreen") && !Shown("SettingsScreen"));
     }
 
     static string HandicapText(int player) { return Obj("RandomnessRoundStartTextP" + player).GetComponent<UnityEngine.UI.Text>().text; }
@@ -147,16 +147,16 @@ public class MenuTests
     {
         Run run = Run.AtMenu();
         UnityEngine.Audio.AudioMixer mixer = Sources("MusicPlayer")[0].outputAudioMixerGroup.audioMixer;
-        Assert.False(Run.Shown("HalloweenPumpkins"));
+        Assert.False(Shown("HalloweenPumpkins"));
         run.Cmd("click GameMaster.TurnHalloweenModeOnOff");
-        Assert.True(Run.Shown("HalloweenPumpkins") && GameMaster.GM.HalloweenUIObjectON.activeSelf);
+        Assert.True(Shown("HalloweenPumpkins") && GameMaster.GM.HalloweenUIObjectON.activeSelf);
         Assert.Equal("Halloween", mixer.CurrentSnapshot.name);
         run.Cmd("click GameMaster.StartGameP1\nwait 1.2");
         string[] taunts = (string[])typeof(GameMaster).GetField("OneLinersHW", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(GameMaster.GM);
         Assert.Contains(Obj("BonusText0").GetComponent<tk2dTextMesh>().text, taunts);
         Assert.Contains(Obj("BonusText1").GetComponent<tk2dTextMesh>().text, taunts);
         run.Cmd("click GameMaster.TurnHalloweenModeOnOff");
-        Assert.False(Run.Shown("HalloweenPumpkins"));
+        Assert.False(Shown("HalloweenPumpkins"));
         Assert.Equal("Normal", mixer.CurrentSnapshot.name);
     }
 
@@ -170,7 +170,7 @@ public class MenuTests
         Run.AtMenu(first.PrefsFile);
         GameMaster gm = GameMaster.GM;
         Assert.True(gm.RulesFairRandom.activeSelf && gm.MusicUIObjectOFF.activeSelf && gm.ControlsLeft.activeSelf);
-        Assert.True(gm.HalloweenUIObjectON.activeSelf && Run.Shown("HalloweenPumpkins") && gm.SoundUIObjectOFF.activeSelf);
+        Assert.True(gm.HalloweenUIObjectON.activeSelf && Shown("HalloweenPumpkins") && gm.SoundUIObjectOFF.activeSelf);
         Assert.True(Sources("MusicPlayer")[0].mute && Sources("AudioController")[0].mute);
     }
 
@@ -183,6 +183,6 @@ public class MenuTests
         Assert.False(PlayerPrefs.HasKey("RulesOption") || PlayerPrefs.HasKey("EOOSRArrayIndexes") || PlayerPrefs.HasKey("OneRoundHasBeenPlayed"));
         run.Cmd("wait 0.1");
         Assert.NotSame(old, GameMaster.GM);
-        Assert.True(GameMaster.GM.RulesStrict.activeSelf && Run.Shown("MenuScreen") && Run.Shown("Level0"));
+        Assert.True(GameMaster.GM.RulesStrict.activeSelf && Shown("MenuScreen") && Shown("Level0"));
     }
 }

@@ -1,30 +1,31 @@
 using UnityEngine;
 using Xunit;
+using static Run;
 
 public class MessageTests
 {
-    static tk2dTextMesh Mesh(string name) { return Run.Obj(name).GetComponent<tk2dTextMesh>(); }
+    static tk2dTextMesh Mesh(string name) { return Obj(name).GetComponent<tk2dTextMesh>(); }
 
     [Fact]
     public void MessagesComeFromThePoolDriftUpFadeAndGo()
     {
         Run run = Run.InRound();
         // The two taunts are dialogue lines from the first meshes of the pool.
-        Assert.True(Run.Shown("BonusText0") && Run.Shown("BonusText1") && !Run.Shown("BonusText2"));
+        Assert.True(Shown("BonusText0") && Shown("BonusText1") && !Shown("BonusText2"));
         Assert.Equal(Color.white.r, Mesh("BonusText0").color.r);
-        float y = Run.Obj("BonusText0").transform.position.y;
+        float y = Obj("BonusText0").transform.position.y;
         run.Cmd("wait 1.5");
-        Assert.True(Run.Obj("BonusText0").transform.position.y > y + 1f);
+        Assert.True(Obj("BonusText0").transform.position.y > y + 1f);
         Assert.Equal(1f, Mesh("BonusText0").color.a);
         run.Cmd("wait 0.8");
         Assert.True(Mesh("BonusText0").color.a < 1f);
         run.Cmd("wait 0.2");
-        Assert.False(Run.Shown("BonusText0"));
+        Assert.False(Shown("BonusText0"));
 
         // A strike word takes the next mesh of the pool, in the basic colour.
         GameMaster.GM.SetP1TryingToGrab(false);
         run.Cmd("hit P1RightHand P2Torso 40\nwait 0.1");
-        Assert.True(Run.Shown("BonusText2"));
+        Assert.True(Shown("BonusText2"));
         Assert.Contains(Mesh("BonusText2").text, new[] { "POW!", "SMACK!", "KAPOW!", "CRUNCH!", "BANG!", "KABOOM!", "SPLATT!", "THWACK!", "THUNK!", "ZOINK!", "WHACK!", "WHAMM!", "ZAP!", "KLONK!", "BOOM!", "THUBB!", "KABLAAM!" });
     }
 
@@ -34,9 +35,9 @@ public class MessageTests
         Run run = Run.AtMenu();
         run.Cmd("click GameMaster.StartGameP1\nwait 1.17");
         // A taunt is shown at 0.8 size; the pop starts above it and eases back to it.
-        Assert.True(Run.Obj("BonusText0").transform.localScale.x > 0.85f);
+        Assert.True(Obj("BonusText0").transform.localScale.x > 0.85f);
         run.Cmd("wait 0.4");
-        Assert.Equal(0.8f, Run.Obj("BonusText0").transform.localScale.x, 3);
+        Assert.Equal(0.8f, Obj("BonusText0").transform.localScale.x, 3);
         // Strike words later the pool comes back to that mesh, now at full size.
         string taunt = Mesh("BonusText0").text;
         for (int i = 0; i < 10 && Mesh("BonusText0").text == taunt; i++)
@@ -45,6 +46,6 @@ public class MessageTests
             run.Cmd("hit P1RightHand P2Torso 40\nwait 0.4");
         }
         Assert.NotEqual(taunt, Mesh("BonusText0").text);
-        Assert.Equal(1f, Run.Obj("BonusText0").transform.localScale.x, 3);
+        Assert.Equal(1f, Obj("BonusText0").transform.localScale.x, 3);
     }
 }

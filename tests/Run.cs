@@ -83,4 +83,7 @@ public class Run
 
     public static GameObject Obj(string name) { return Engine.Objects.First(g => g.name == name); }
     public static bool Shown(string name) { return Obj(name).activeInHierarchy; }
+    public static Rigidbody2D Body(string name) { return Obj(name).GetComponent<Rigidbody2D>(); }
+    public static Vector3 Pos(string name) { return Obj(name).transform.position; }
+    public static void Place(string name, float x, float y = 0f) { Obj(name).transform.position = new Vector3(x, y, 0f); Body(name).velocity = Vector2.zero; }
 }

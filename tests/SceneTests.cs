@@ -4,13 +4,10 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Run;
 
 public class SceneTests
 {
-    static GameObject Obj(string name) { return Run.Obj(name); }
-    static Rigidbody2D Body(string name) { return Obj(name).GetComponent<Rigidbody2D>(); }
-    static Vector3 Pos(string name) { return Obj(name).transform.position; }
-    static void Place(string name, float x, float y) { Obj(name).transform.position = new Vector3(x, y, 0f); Body(name).velocity = Vector2.zero; }
     static float Zoom() { return Obj("Main Camera").GetComponent<tk2dCamera>().ZoomFactor; }
 
     [Fact]
@@ -79,13 +76,13 @@ public class SceneTests
     public void ALostLifePopsWithItsSound()
     {
         Run run = Run.InRound();
-        Assert.All(Enumerable.Range(0, 3), i => Assert.True(Run.Shown("LifeP1_" + i) && Run.Shown("LifeP2_" + i)));
+        Assert.All(Enumerable.Range(0, 3), i => Assert.True(Shown("LifeP1_" + i) && Shown("LifeP2_" + i)));
         string lost = run.Cmd("sounds\nenter P1Torso Lava\nwait 0.15\nsounds");
         Assert.Matches("sound AudioController 3[123]", lost);
         Assert.True(Obj("LifeP1_2").transform.localScale.x > 1.2f);
         run.Cmd("wait 0.2");
-        Assert.False(Run.Shown("LifeP1_2"));
-        Assert.True(Run.Shown("LifeP1_1") && Run.Shown("LifeP2_2"));
+        Assert.False(Shown("LifeP1_2"));
+        Assert.True(Shown("LifeP1_1") && Shown("LifeP2_2"));
     }
 
     static int[] Played(string output, string name)

@@ -5,6 +5,7 @@ using System.Text;
 using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
+using static Run;
 
 public class ServiceTests
 {
