@@ -90,12 +90,17 @@ public static class Scene
             faces.OptionalSprites = Children(head, p + "Face", 2, g => Sprite(g, Color.white));
             faces.UIImagesToReplace = new Image[0];
             faces.IsHead = true;
-            Rigidbody2D[] arms = { Body(Make(p + "LeftArm", root, -0.06f, 0.03f), layer), Body(Make(p + "RightArm", root, 0.06f, 0.03f), layer) };
+            // Each arm object holds the arm and its hand, so a handicap that turns off or scales an arm takes the hand too.
+            GameObject[] armObjects = new GameObject[2];
+            Rigidbody2D[] arms = new Rigidbody2D[2];
             Grabber[] hands = new Grabber[2];
             string[] sides = { "Left", "Right" };
             for (int s = 0; s < 2; s++)
             {
-                GameObject hand = Make(p + sides[s] + "Hand", root, s == 0 ? -0.09f : 0.09f, -0.02f);
+                float side = s == 0 ? -1f : 1f;
+                armObjects[s] = Make(p + sides[s] + "ArmObject", root);
+                arms[s] = Body(Make(p + sides[s] + "Arm", armObjects[s], side * 0.06f, 0.03f), layer);
+                GameObject hand = Make(p + sides[s] + "Hand", armObjects[s], side * 0.09f, -0.02f);
                 Body(hand, layer);
                 HingeJoint2D joint = hand.AddComponent<HingeJoint2D>();
                 hands[s] = hand.AddComponent<Grabber>();
@@ -115,7 +120,7 @@ public static class Scene
             Set(gm, "RightLegP" + n + "Rigidbody", legs[1]);
             Set(gm, "LeftArmP" + n + "Rigidbody", arms[0]);
             Set(gm, "RightArmP" + n + "Rigidbody", arms[1]);
-            Set(gm, p + "ArmObjects", arms.Select(a => a.gameObject).ToArray());
+            Set(gm, p + "ArmObjects", armObjects);
             Set(gm, p + "LegObjects", legs.Select(l => l.gameObject).ToArray());
             Set(follow, p + "Object", torso.gameObject);
         }

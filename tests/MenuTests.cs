@@ -54,9 +54,9 @@ public class MenuTests
     static void BodyMatches(int player, string text)
     {
         string p = "P" + player;
-        Assert.Equal(text.Contains("ARMLESS"), !Obj(p + "LeftArm").activeSelf);
+        Assert.Equal(text.Contains("ARMLESS"), !Obj(p + "LeftArm").activeInHierarchy && !Obj(p + "RightHand").activeInHierarchy);
         Assert.Equal(text.Contains("LEGLESS"), !Obj(p + "LeftLeg").activeSelf);
-        Assert.Equal(text.Contains("GORILLA ARMS"), Math.Abs(Obj(p + "LeftArm").transform.localScale.y - 1.4f) < 0.01f);
+        Assert.Equal(text.Contains("GORILLA ARMS"), Math.Abs(Obj(p + "LeftArmObject").transform.localScale.y - 1.4f) < 0.01f);
         Assert.Equal(text.Contains("BALLOON HEAD"), Obj(p + "Head").GetComponent<Rigidbody2D>().gravityScale < 0f);
         Assert.Equal(text.Contains("HEADLESS"), !Obj(p + "Head").activeSelf);
         Assert.Equal(text.Contains("PUNY") ? 8.5f : text.Contains("MACHO") ? 11.5f : 10f, Obj(p).transform.localScale.x);
