@@ -47,7 +47,7 @@ public class Host
             }
         }
         catch (HostError e) { Console.WriteLine(e.Message); }
-        catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is OverflowException)
+        catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is OverflowException || e is InvalidCastException)
         {
             Console.WriteLine("bad arguments: " + line);
         }
@@ -88,6 +88,7 @@ public class Host
         MethodInfo method = type.GetMethods().FirstOrDefault(m => m.Name == parts[1] && m.GetParameters().Length <= 1);
         if (method == null) throw new HostError(type.Name + " has no public method " + parts[1]);
         ParameterInfo[] ps = method.GetParameters();
+        if (ps.Length == 1 && arg == null && !ps[0].HasDefaultValue) throw new HostError("missing argument: " + ps[0].Name);
         object[] args = ps.Length == 0 ? null : new[] { arg == null ? ps[0].DefaultValue : Convert.ChangeType(arg, ps[0].ParameterType, CultureInfo.InvariantCulture) };
         try
         {
@@ -123,9 +124,11 @@ public class Host
             else if (c is HingeJoint2D j) line = "enabled=" + j.enabled + " connectedBody=" + (j.connectedBody ? j.connectedBody.name : "none");
             else if (c is SpriteRenderer sr) line = "enabled=" + sr.enabled + " color=" + sr.color;
             else if (c is ParticleSystem ps) line = "playing=" + ps.isPlaying + " emission=" + ps.enableEmission + " time=" + ps.time.ToString("F2", CultureInfo.InvariantCulture);
-            else if (c is AudioSource a) line = Array.IndexOf(sources, a) + " playing=" + a.isPlaying + " mute=" + a.mute + " volume=" + a.volume.ToString("F3", CultureInfo.InvariantCulture) + " pitch=" + a.pitch.ToString("F3", CultureInfo.InvariantCulture);
+            else if (c is AudioSource a) line = Array.IndexOf(sources, a) + " playing=" + a.isPlaying + " mute=" + a.mute + " volume=" + a.volume.ToString("F3", CultureInfo.InvariantCulture) + " pitch=" + a.pitch.ToString("F3", CultureInfo.InvariantCulture)
+                + (a.outputAudioMixerGroup != null ? " snapshot=" + (a.outputAudioMixerGroup.audioMixer.CurrentSnapshot?.name ?? "none") : "");
             else if (c is Text text) line = "\"" + Oneline(text.text) + "\" color=" + text.color + (text.Vertices.Count > 0 ? " vertices=" + string.Join(" ", text.Vertices.Select(v => v.color)) : "");
             else if (c is tk2dTextMesh m) line = "\"" + Oneline(m.text) + "\" color=" + m.color;
+            else if (c is tk2dCamera cam) line = "zoom=" + cam.ZoomFactor.ToString("F3", CultureInfo.InvariantCulture);
             else if (c is Behaviour b && !b.enabled) line = "disabled";
             if (line != null) Console.WriteLine("  " + c.GetType().Name + " " + line);
         }
