@@ -29,7 +29,7 @@ public class BonusMessageHandler : MonoBehaviour {
 	//The awake and update
 	void Awake(){
 		if(BMH != null){
-			Destroy(BMH);
+			Destroy(this);
 		}
 		else{
 			BMH = this;

@@ -307,7 +307,7 @@ public class GameMaster : MonoBehaviour {
     void Awake() {
         // GameMaster singleton
         if (GM != null) {
-            Destroy(GM);
+            Destroy(this);
         } else {
             GM = this;
         }

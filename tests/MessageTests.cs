@@ -27,6 +27,19 @@ public class MessageTests
         run.Cmd("hit P1RightHand P2Torso 40\nwait 0.1");
         Assert.True(Shown("BonusText2"));
         Assert.Contains(Mesh("BonusText2").text, new[] { "POW!", "SMACK!", "KAPOW!", "CRUNCH!", "BANG!", "KABOOM!", "SPLATT!", "THWACK!", "THUNK!", "ZOINK!", "WHACK!", "WHAMM!", "ZAP!", "KLONK!", "BOOM!", "THUBB!", "KABLAAM!" });
+
+        // A second handler waking goes, and the first one keeps placing messages.
+        BonusMessageHandler first = BonusMessageHandler.BMH;
+        GameObject copy = new GameObject("SecondHandler");
+        copy.SetActive(false);
+        copy.AddComponent<BonusMessageHandler>().BonusTextMeshes = new[] { new GameObject("SecondText").AddComponent<tk2dTextMesh>() };
+        copy.SetActive(true);
+        run.Cmd("wait 0.1");
+        Assert.True(BonusMessageHandler.BMH == first && first != null);
+        BonusMessageHandler.BMH.PlaceNewDialogueMessage("HELLO", Vector3.zero);
+        run.Cmd("wait 0.1");
+        Assert.Equal("HELLO", Mesh("BonusText3").text);
+        Assert.True(Shown("BonusText3"));
     }
 
     [Fact]
