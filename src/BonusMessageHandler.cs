@@ -20,6 +20,8 @@ public class BonusMessageHandler : MonoBehaviour {
 	private Vector3 OriginalScale;
 	
 	private int NextTextMeshIndex;
+	// How many messages each mesh has been given, so an older message's coroutine sees it was replaced.
+	private int[] TextMeshUses;
 	
 	//Variables set individually for when to disappear
 	private float SecondsBeforeDisappear;
@@ -41,6 +43,7 @@ public class BonusMessageHandler : MonoBehaviour {
 		OriginalScale = BonusTextMeshes [0].transform.localScale;
 		ColorInUse = BasicColor;
 		OrderInLayerNormally = BonusTextMeshes [0].SortingOrder;
+		TextMeshUses = new int[BonusTextMeshes.Length];
 	}
 	
 	/// <summary>
@@ -48,6 +51,7 @@ public class BonusMessageHandler : MonoBehaviour {
 	/// </summary>
 	private IEnumerator DisplayTextMesh(string msg, int thisTextMeshIndex, Vector3 position, bool rotateText = true, float sizeMultiplier = 1f) {
 		float startTime = Time.time;
+		int thisUse = ++TextMeshUses[thisTextMeshIndex];
 		
 		//to make sure the text mesh is the right scale if we come back from another level
 		BonusTextMeshes[thisTextMeshIndex].transform.localScale = OriginalScale * sizeMultiplier;
@@ -75,6 +79,10 @@ public class BonusMessageHandler : MonoBehaviour {
 		
 		// now wait until timeToWait
 		while (Time.time < timeToWait) {
+			// A newer message on this mesh takes it over, and this one stops moving and hiding it.
+			if (TextMeshUses[thisTextMeshIndex] != thisUse) {
+				yield break;
+			}
 			BonusTextMeshes[thisTextMeshIndex].transform.position += TextMoveSpeed * Time.deltaTime;
 			if ((timeToWait - Time.time) < SecondsBeforeDisappear/10f) {
 				// Alpha drops by 10 per second, so from 1 it is clear after 0.1 seconds.

@@ -44,6 +44,10 @@ public class CameraShake : MonoBehaviour {
 			                                    originRotation.w + Random.Range(-shake_intensity,shake_intensity) * .03f);
 				// With 0.1 intensity and 0.005 decay, shaking lasts about 20 frames.
 				shake_intensity -= shake_decay;
+				// Once the shake has died out, the camera goes back to its unshaken rotation.
+				if (shake_intensity <= 0) {
+					T.rotation = originRotation;
+				}
 		}
 	}
 	

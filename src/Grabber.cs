@@ -393,11 +393,13 @@ public class Grabber : MonoBehaviour {
 				GrabbingJoint.connectedBody = coll.transform.GetComponent<Rigidbody2D>();
 				// Keeps the joint's current anchor point, since no contact point comes with a
 				// trigger.
-				Vector3 contactPoint = transform.position + new Vector3(GrabbingJoint.anchor.x, GrabbingJoint.anchor.y, 0f);
+				Vector3 contactPoint = transform.TransformPoint(new Vector3(GrabbingJoint.anchor.x, GrabbingJoint.anchor.y, 0f));
 				GrabbingJoint.anchor = transform.InverseTransformPoint(contactPoint);
 				GrabbingJoint.connectedAnchor = GrabbingJoint.anchor;
 				LastConnectedCollider = coll;
 				TimeSinceGrabbed = 0f;
+				// A prop is held, so SemiRandomRelease applies the throwing rule.
+				isGrabbingOpponent = false;
 				AudioController.AC.PlayGrabSound();
 
 				// A grabbed Bat is also pushed upward.

@@ -91,7 +91,7 @@ public class MusicPlayer : MonoBehaviour {
         }
         else if(PitchShiftReturnToNormal){
             PitchShiftCurrentAmount = 1.0f;
-            PitchShiftReturnToNormal = true;
+            PitchShiftReturnToNormal = false;
             MusicSource.pitch = PitchShiftCurrentAmount;
         }
     }

@@ -21,7 +21,7 @@ public class PingPongColorGValue : MonoBehaviour
         // PingPong stays within 0 to ChangeAmountMax, and the curve maps it onward. At the default
         // 0.1, green rises at most 0.028 above its start.
         ChangeAmount = Hermite(Mathf.PingPong(Time.realtimeSinceStartup * TimeScale, ChangeAmountMax));
-        sp.color = new Color(sp.color.r, OriginalG + ChangeAmount, sp.color.b);
+        sp.color = new Color(sp.color.r, OriginalG + ChangeAmount, sp.color.b, sp.color.a);
     }
 
     //helper methods
