@@ -32,11 +32,11 @@ public class CameraShake : MonoBehaviour {
 		{
 			// Offsets the controller's smoothed position instead of the current one, so jitter
 			// does not pile up frame to frame.
-			Vector3 newRotationVector = CamControllerScript.GetSupposedToBeCamPosition() + Random.insideUnitSphere * shake_intensity;
+			Vector3 newPositionVector = CamControllerScript.GetSupposedToBeCamPosition() + Random.insideUnitSphere * shake_intensity;
             
 			this.T.rotation = Quaternion.AngleAxis(originRotationVector.z + Random.Range(-shake_intensity, shake_intensity) * 0.2f, Vector3.forward);
             // Keeps the starting depth so the camera never moves along z while shaking.
-            this.T.position = new Vector3( newRotationVector.x, newRotationVector.y, OriginalPos.z);
+            this.T.position = new Vector3( newPositionVector.x, newPositionVector.y, OriginalPos.z);
             // Overrides the z-axis rotation set just above; the components are not renormalised.
             transform.rotation =  new Quaternion(originRotation.x + Random.Range(-shake_intensity,shake_intensity) * .03f, 
 			                                    originRotation.y + Random.Range(-shake_intensity,shake_intensity) * .03f, 

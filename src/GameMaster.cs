@@ -212,8 +212,8 @@ public class GameMaster : MonoBehaviour {
         "SMASHER", "HAVOC", "BRAWLER", "STRIKER", "FAIRY", "TWISTER", "FURY", "WARRIOR", "CANNON", "HAMMER", "STOMPER", "KID", "CLONE", "BOT",
         "BEAST", "MASTER", "BLASTER", "BLOKE"};
 
-    private float DialoqueCounter = 3f;
-    private float DialoqueCounterMax = 3f;
+    private float DialogueCounter = 3f;
+    private float DialogueCounterMax = 3f;
 
     private int ScoreNeededToWin = 3;
 
@@ -233,7 +233,7 @@ public class GameMaster : MonoBehaviour {
     private Vector3 P2LargeScale = new Vector3(11.5f, 11.5f, 11.5f);
 
     // P2 difficult levels
-    private int P1Difficultylevel = 1;
+    private int P1DifficultyLevel = 1;
     private int DifficultyLevel = 1;
     private float[] DifficultyStrengthMultipliers = new float[] { 0.5f, 1f, 1.25f };
 
@@ -251,7 +251,7 @@ public class GameMaster : MonoBehaviour {
 
     private float LeglessArmStrengthMultiplier = 1f;
 
-    private float ArmlessLegStrengthMultiplies = 1.3f;
+    private float ArmlessLegStrengthMultiplier = 1.3f;
 
     private float GorillaArmsStrengthMultiplier = 1.85f;
 
@@ -568,7 +568,7 @@ public class GameMaster : MonoBehaviour {
     void Update() {
         // Counts down the gap between celebration lines. ShowCelebrationDialogue only speaks once
         // this reaches 0.
-        DialoqueCounter -= Time.deltaTime;
+        DialogueCounter -= Time.deltaTime;
 
         // Pausing and restarting
         if (Input.GetKeyDown(KeyCode.P) || Input.GetKeyDown(KeyCode.Escape)) {
@@ -772,7 +772,7 @@ public class GameMaster : MonoBehaviour {
     }
 
     public int GetP1DifficultyLevel() {
-        return P1Difficultylevel;
+        return P1DifficultyLevel;
     }
 
     /// <summary>
@@ -1256,7 +1256,7 @@ public class GameMaster : MonoBehaviour {
     /// boost.
     /// </summary>
     private void MoveLeftLegP1(int dirMultiplier = 1) {
-        float GrabbingMultiplier = DifficultyStrengthMultipliers[P1Difficultylevel];
+        float GrabbingMultiplier = DifficultyStrengthMultipliers[P1DifficultyLevel];
         if (IsP1GrabbingP2()) {
             GrabbingMultiplier *= AdditionalGrabbingTorqueMultiplierForWrestling;
         }
@@ -1264,7 +1264,7 @@ public class GameMaster : MonoBehaviour {
         // The armless boost is skipped for a headless fighter. ChooseRandomEvents already clears
         // headless when armless or legless is rolled.
         if (P1IsArmless && !P1IsHeadless) {
-            GrabbingMultiplier *= ArmlessLegStrengthMultiplies;
+            GrabbingMultiplier *= ArmlessLegStrengthMultiplier;
         }
 
         if (P1IsHeadless) {
@@ -1275,13 +1275,13 @@ public class GameMaster : MonoBehaviour {
     }
 
     private void MoveRightLegP1(int dirMultiplier = 1) {
-        float GrabbingMultiplier = DifficultyStrengthMultipliers[P1Difficultylevel];
+        float GrabbingMultiplier = DifficultyStrengthMultipliers[P1DifficultyLevel];
         if (IsP1GrabbingP2()) {
             GrabbingMultiplier *= AdditionalGrabbingTorqueMultiplierForWrestling;
         }
 
         if (P1IsArmless && !P1IsHeadless) {
-            GrabbingMultiplier *= ArmlessLegStrengthMultiplies;
+            GrabbingMultiplier *= ArmlessLegStrengthMultiplier;
         }
 
         if (P1IsHeadless) {
@@ -1298,7 +1298,7 @@ public class GameMaster : MonoBehaviour {
         }
 
         if (P2IsArmless && !P2IsHeadless) {
-            GrabbingMultiplier *= ArmlessLegStrengthMultiplies;
+            GrabbingMultiplier *= ArmlessLegStrengthMultiplier;
         }
 
         if (P2IsHeadless) {
@@ -1323,7 +1323,7 @@ public class GameMaster : MonoBehaviour {
         }
 
         if (P2IsArmless && !P2IsHeadless) {
-            GrabbingMultiplier *= ArmlessLegStrengthMultiplies;
+            GrabbingMultiplier *= ArmlessLegStrengthMultiplier;
         }
 
         if (P2IsHeadless) {
@@ -1353,7 +1353,7 @@ public class GameMaster : MonoBehaviour {
             }
         }
 
-        float LeglessStrengthMultiplier = DifficultyStrengthMultipliers[P1Difficultylevel];
+        float LeglessStrengthMultiplier = DifficultyStrengthMultipliers[P1DifficultyLevel];
         if (P1IsLegless) {
             LeglessStrengthMultiplier *= LeglessArmStrengthMultiplier;
         }
@@ -1378,7 +1378,7 @@ public class GameMaster : MonoBehaviour {
             }
         }
 
-        float LeglessStrengthMultiplier = DifficultyStrengthMultipliers[P1Difficultylevel];
+        float LeglessStrengthMultiplier = DifficultyStrengthMultipliers[P1DifficultyLevel];
         if (P1IsLegless) {
             LeglessStrengthMultiplier *= LeglessArmStrengthMultiplier;
         }
@@ -1470,11 +1470,11 @@ public class GameMaster : MonoBehaviour {
     }
 
     public void ShowCelebrationDialogue(Vector3 playerTransformPos) {
-        // Limits celebration lines to one per DialoqueCounterMax (3 s).
-        if (DialoqueCounter <= 0f) {
+        // Limits celebration lines to one per DialogueCounterMax (3 s).
+        if (DialogueCounter <= 0f) {
             Vector3 DialoguePos = (playerTransformPos + new Vector3(0f, 3f, 0f));
             BonusMessageHandler.BMH.PlaceNewDialogueMessage(Celebrations[UnityEngine.Random.Range(0, Celebrations.Length)], DialoguePos, 2.5f);
-            DialoqueCounter = DialoqueCounterMax;
+            DialogueCounter = DialogueCounterMax;
         }
     }
 
@@ -1716,7 +1716,7 @@ public class GameMaster : MonoBehaviour {
     /// </summary>
     private void ChooseRandomEvents() {
         DifficultyLevel = 1;
-        P1Difficultylevel = 1;
+        P1DifficultyLevel = 1;
 
         int RandomNumber = 0;
 
@@ -1755,9 +1755,9 @@ public class GameMaster : MonoBehaviour {
         if (RandomNumber == 0) { // Nothing
             // Nothing
         } else if (RandomNumber <= 2) { // Puny
-            P1Difficultylevel = 0;
+            P1DifficultyLevel = 0;
         } else if (RandomNumber <= 4) { // Macho
-            P1Difficultylevel = 2;
+            P1DifficultyLevel = 2;
         } else if (RandomNumber <= 6) {
             P1HasBigHead = true;
         } else if (RandomNumber <= 8) {
@@ -1773,7 +1773,7 @@ public class GameMaster : MonoBehaviour {
         // P2 mirrors this or not when on fair random mode
         // When on totally random, own thing.
         if (RulesOption == 1) {
-            DifficultyLevel = P1Difficultylevel;
+            DifficultyLevel = P1DifficultyLevel;
             P2HasBigHead = P1HasBigHead;
             P2IsHeadless = P1IsHeadless;
         } else {
@@ -1884,7 +1884,7 @@ public class GameMaster : MonoBehaviour {
     }
 
     private void WriteRandomnessText() {
-        if (P1Difficultylevel == 0) {
+        if (P1DifficultyLevel == 0) {
             AddToRandomnessRoundStartText("PUNY", 1);
         }
 
@@ -1892,7 +1892,7 @@ public class GameMaster : MonoBehaviour {
             AddToRandomnessRoundStartText("PUNY", 2);
         }
 
-        if (P1Difficultylevel == 2) {
+        if (P1DifficultyLevel == 2) {
             AddToRandomnessRoundStartText("MACHO", 1);
         }
 
@@ -1974,11 +1974,11 @@ public class GameMaster : MonoBehaviour {
             P2Parent.transform.position = P2Parent.transform.position + P2LargePosition;
         }
 
-        if (P1Difficultylevel == 0) {
+        if (P1DifficultyLevel == 0) {
             // P1 uses the same size and offset vectors as P2.
             P1Parent.transform.localScale = P2SmallScale;
             P1Parent.transform.position = P1Parent.transform.position + P2SmallPosition;
-        } else if (P1Difficultylevel == 1) {
+        } else if (P1DifficultyLevel == 1) {
             P1Parent.transform.localScale = P2MediumScale;
             P1Parent.transform.position = P1Parent.transform.position + P2MediumPosition;
         } else {

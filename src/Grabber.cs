@@ -32,7 +32,7 @@ public class Grabber : MonoBehaviour {
 
     float ThrowingAimDotValue = 0.75f;
 
-    float angVelForLettingGO = 500f;
+    float angVelForLettingGo = 500f;
     float angVelForLettingGoMax = 500f;
 
     CPUPlayer CPUPlayerScript;
@@ -77,9 +77,9 @@ public class Grabber : MonoBehaviour {
 
         // The spin needed to let go drops by 20 per second held: after 2 s it is 500 - 40 = 460
         // degrees per second.
-        angVelForLettingGO = angVelForLettingGoMax - (TimeSinceGrabbed * 20f);
+        angVelForLettingGo = angVelForLettingGoMax - (TimeSinceGrabbed * 20f);
 
-        if (Mathf.Abs(TorsoRBOfThisCharacter.angularVelocity) > angVelForLettingGO && GetGrabbingJointEnabled())
+        if (Mathf.Abs(TorsoRBOfThisCharacter.angularVelocity) > angVelForLettingGo && GetGrabbingJointEnabled())
         {
             if (!isGrabbingOpponent)
             {
@@ -103,8 +103,8 @@ public class Grabber : MonoBehaviour {
                 }
                 else
                 {
-                    Vector2 thisCharToNMyOppNormal = (new Vector2(TorsoRBOfOpponent.transform.position.x, TorsoRBOfOpponent.transform.position.y) - new Vector2(TorsoRBOfThisCharacter.transform.position.x, TorsoRBOfThisCharacter.transform.position.y)).normalized;
-                    float thisCharToMyOppDotProduct = Vector2.Dot(TorsoRBOfThisCharacter.velocity.normalized, thisCharToNMyOppNormal);
+                    Vector2 thisCharToMyOppNormal = (new Vector2(TorsoRBOfOpponent.transform.position.x, TorsoRBOfOpponent.transform.position.y) - new Vector2(TorsoRBOfThisCharacter.transform.position.x, TorsoRBOfThisCharacter.transform.position.y)).normalized;
+                    float thisCharToMyOppDotProduct = Vector2.Dot(TorsoRBOfThisCharacter.velocity.normalized, thisCharToMyOppNormal);
 
                     if (thisCharToMyOppDotProduct > ThrowingAimDotValue)
                     {
@@ -250,16 +250,16 @@ public class Grabber : MonoBehaviour {
                         Vector3 dir = (coll.transform.position - tr.position).normalized;
                         // Force grows with squared speed, capped at 500: speed 10 gives 100, while
                         // speed 30 gives 900, capped to 500.
-                        float speedMag = rb.velocity.sqrMagnitude;
+                        float sqrMagnitude = rb.velocity.sqrMagnitude;
 
-                        if (speedMag > sqrMagnitudeCountLimit)
+                        if (sqrMagnitude > sqrMagnitudeCountLimit)
                         {
-                            speedMag = sqrMagnitudeCountLimit;
+                            sqrMagnitude = sqrMagnitudeCountLimit;
                         }
 
                         // Scaled by the hand's x scale, then 200 is added upward, so even a slow
                         // touch lifts the target.
-                        Vector2 hitForce = new Vector2(dir.x, dir.y) * speedMag * tr.localScale.x;
+                        Vector2 hitForce = new Vector2(dir.x, dir.y) * sqrMagnitude * tr.localScale.x;
                         hitForce += new Vector2(0f, 200f);
 
                         // Only the CPU hand in single-player gets the difficulty multiplier.
@@ -294,12 +294,12 @@ public class Grabber : MonoBehaviour {
                         AudioController.AC.PlayPunchSound();
 
 
-                        bool p2IsPP = false;
+                        bool thisIsP2 = false;
                         float gruntPitchHard = 1f;
 
                         if (gameObject.layer == LayerMask.NameToLayer("P2"))
                         {
-                            p2IsPP = true;
+                            thisIsP2 = true;
 
                             if (GameMaster.GM.P2HasBalloonHead())
                             {
@@ -341,7 +341,7 @@ public class Grabber : MonoBehaviour {
                         {
                             if (Random.Range(0f, 1f) < 0.9f)
                             {
-                                BonusMessageHandler.BMH.PlaceNewBonusMessage(GameMaster.GM.GetRandomStrikeString(), tr.position + new Vector3(Random.Range(-1.5f, 1.5f), Random.Range(1f, 4f), 0f), p2IsPP, false, 0.5f);
+                                BonusMessageHandler.BMH.PlaceNewBonusMessage(GameMaster.GM.GetRandomStrikeString(), tr.position + new Vector3(Random.Range(-1.5f, 1.5f), Random.Range(1f, 4f), 0f), thisIsP2, false, 0.5f);
                             }
                             else
                             {

@@ -63,24 +63,24 @@ public class Gradient : BaseMeshEffect
 			break;
 
 		case Type.Horizontal:
-			var leftY = vertexList [0].position.x;
-			var rightY = vertexList [0].position.x;
+			var leftX = vertexList [0].position.x;
+			var rightX = vertexList [0].position.x;
 			float x = 0f;
 
 			for (int i = count - 1; i >= 1; --i) {
 				x = vertexList [i].position.x;
-				if (x > rightY)
-					rightY = x;
-				else if (x < leftY)
-					leftY = x;
+				if (x > rightX)
+					rightX = x;
+				else if (x < leftX)
+					leftX = x;
 			}
 
-			var uiWidth = 1f / (rightY - leftY);
+			var uiWidth = 1f / (rightX - leftX);
 			var uiVertex1 = new UIVertex ();
 
 			for (int i = 0; i < helper.currentVertCount; i++) {
 				helper.PopulateUIVertex (ref uiVertex1, i);
-				uiVertex1.color = Color32.Lerp (EndColor, StartColor, ((uiVertex1.position.x - leftY) * uiWidth - Offset));
+				uiVertex1.color = Color32.Lerp (EndColor, StartColor, ((uiVertex1.position.x - leftX) * uiWidth - Offset));
 				helper.SetUIVertex (uiVertex1, i);
 			}
 			break;

@@ -13,14 +13,14 @@ public class KickOtherPlayer : MonoBehaviour {
     private bool IsP1;
 	private float TimeBetweenKicks = 0.5f;
 	private float TimeSinceLastKick;
-    private CPUPlayer CPUPLayerScript;
+    private CPUPlayer CPUPlayerScript;
     private float sqrMagnitudeCountLimit = 500f;
 
     //common start method
     void Start () {
         tr = transform;
         rb = GetComponent<Rigidbody2D>();
-        CPUPLayerScript = FindObjectOfType<CPUPlayer>();
+        CPUPlayerScript = FindObjectOfType<CPUPlayer>();
 
         if(gameObject.layer == LayerMask.NameToLayer("P1"))
         {
@@ -125,7 +125,7 @@ public class KickOtherPlayer : MonoBehaviour {
                             {                                
                                 if (!GameMaster.GM.GetIsTwoPlayerGame())
                                 {
-                                    CPUPLayerScript.IncreaseConfusion(0.3f);
+                                    CPUPlayerScript.IncreaseConfusion(0.3f);
                                 }
                             }
                         }

@@ -4,7 +4,7 @@ public class LimitRigidBody2DVelocity : MonoBehaviour {
 
     //variables
     private Rigidbody2D rb;
-    private float MaxSqrMagnitude = 15;
+    private float MaxMagnitude = 15;
 
     //common start and update methods
     void Start () {
@@ -14,6 +14,6 @@ public class LimitRigidBody2DVelocity : MonoBehaviour {
     /// Each physics step caps the body's speed at 15 units per second.
     /// </summary>
     void FixedUpdate () {
-        rb.velocity = Vector2.ClampMagnitude(rb.velocity, MaxSqrMagnitude);
+        rb.velocity = Vector2.ClampMagnitude(rb.velocity, MaxMagnitude);
     }
 }
