@@ -68,7 +68,7 @@ public class BonusMessageHandler : MonoBehaviour {
 		if (rotateText) {
 			BonusTextMeshes[thisTextMeshIndex].transform.Rotate(new Vector3(0, Random.Range (-10f, 10f), Random.Range (-20f, 20f)));
 		}
-		BonusTextMeshes[thisTextMeshIndex].transform.position = position + new Vector3(0f, 0f, 0f);
+		BonusTextMeshes[thisTextMeshIndex].transform.position = position;
 		
 		BonusTextMeshes[thisTextMeshIndex].text = msg;
 		

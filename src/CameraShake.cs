@@ -55,7 +55,7 @@ public class CameraShake : MonoBehaviour {
 	// Shake with a default intensity and decay.
 	public void Shake (float shakeMultiplier = 1f)
 	{
-		originPosition = T.transform.position;
+		originPosition = T.position;
 		originRotation = transform.rotation;
         originRotation = Quaternion.AngleAxis(0, Vector3.forward);
         shake_intensity = 0.1f;
@@ -68,7 +68,7 @@ public class CameraShake : MonoBehaviour {
 	// Shake with the given values.
 	public void CustomShake(float shakeIntensity, float shakeDecay, float zoomAmount)
 	{
-		originPosition = T.transform.position;
+		originPosition = T.position;
 		originRotation = transform.rotation;
         originRotation = Quaternion.AngleAxis(0, Vector3.forward);
         shake_intensity = shakeIntensity;

@@ -1164,8 +1164,7 @@ public class GameMaster : MonoBehaviour {
     }
 
     public string GetRandomStrikeString() {
-        string StringToReturn = StrikeStrings[UnityEngine.Random.Range(0, StrikeStrings.Length)];
-        return StringToReturn;
+        return StrikeStrings[UnityEngine.Random.Range(0, StrikeStrings.Length)];
     }
 
     public int GetScoreNeededToWin() {
@@ -1526,7 +1525,7 @@ public class GameMaster : MonoBehaviour {
             // The z of 100 and the point halfway toward the winner decide where the winner name is
             // placed. The true argument marks P1 as losing; the P2 version passes false.
             BonusMessageHandler.BMH.PlaceNewBonusMessage(NewName, transform.position + new Vector3(0f, 2f, 100f) + DirToWinner * Distance / 2f, true, true, 0.5f);
-            PlaceVictoryParticlesScript.SetParticleEffect(P2TorsoRB.transform.position + new Vector3(0f, 0f, 0f));
+            PlaceVictoryParticlesScript.SetParticleEffect(P2TorsoRB.transform.position);
 
             if (Everyplay.IsSupported()) {
                 Everyplay.SetMetadata("WinnerName", NewName);
@@ -1549,7 +1548,7 @@ public class GameMaster : MonoBehaviour {
 
             BonusMessageHandler.BMH.ClearAllMessages();
             BonusMessageHandler.BMH.PlaceNewBonusMessage(NewName, transform.position + new Vector3(0f, 2f, 100f) + DirToWinner * Distance / 2f, false, true, 0.5f);
-            PlaceVictoryParticlesScript.SetParticleEffect(P1TorsoRB.transform.position + new Vector3(0f, 0f, 0f));
+            PlaceVictoryParticlesScript.SetParticleEffect(P1TorsoRB.transform.position);
 
             if (Everyplay.IsSupported()) {
                 Everyplay.SetMetadata("WinnerName", NewName);

@@ -184,15 +184,12 @@ public class Grabber : MonoBehaviour {
                             coll.transform.GetComponent<KickOtherPlayer>().enabled = false;
                         }
 
-                        bool p2IsP = false;
                         float gruntPitch = 1f;
 
                         // A balloon head gives pitch 1.6 and wins over difficulty. Difficulty 0
                         // gives 1.2 and 2 gives 0.8; anything else stays at 1.
                         if (gameObject.layer == LayerMask.NameToLayer("P2"))
                         {
-                            p2IsP = true;
-
                             if (GameMaster.GM.P2HasBalloonHead())
                             {
                                 gruntPitch = 1.6f;
