@@ -71,7 +71,7 @@ public class CameraController : MonoBehaviour {
             // past the target.
             if (CamScript.ZoomFactor <= LevelEndTargetZoomFactor)
             {
-                CamScript.ZoomFactor = Mathf.SmoothDamp(CamScript.ZoomFactor, LevelEndTargetZoomFactor, ref LevelEndZoomVelocity, 0.5f);
+                CamScript.ZoomFactor = Mathf.SmoothDamp(CamScript.ZoomFactor, LevelEndTargetZoomFactor, ref LevelEndZoomVelocity, ZoomDampTime);
             }
             else
             {

@@ -541,7 +541,7 @@ public class GameMaster : MonoBehaviour {
 
         // Both at 3 means a new match, so the menu is shown. Any other score is a round inside a
         // match, and the countdown starts right away.
-        if (ScoreUIScript.GetScoreP1() == 3 && ScoreUIScript.GetScoreP2() == 3) {
+        if (ScoreUIScript.GetScoreP1() == ScoreNeededToWin && ScoreUIScript.GetScoreP2() == ScoreNeededToWin) {
             VisibleAfterGameStart.SetActive(false);
             MenuScreen.SetActive(true);
         } else {
@@ -821,7 +821,7 @@ public class GameMaster : MonoBehaviour {
             }
 
             PlayerPrefsX.SetIntArray("EOOSRArrayIndexes", EOOSRArrayIndexes);
-        } else if (ScoreUIScript.GetScoreP1() == 3 && ScoreUIScript.GetScoreP2() == 3) {
+        } else if (ScoreUIScript.GetScoreP1() == ScoreNeededToWin && ScoreUIScript.GetScoreP2() == ScoreNeededToWin) {
             // If new game starts, also randomize anew
             for (int i = 0; i < EOOSRArrayIndexes.Length; i++) {
                 BothPlayersEOOSRArray[i].RandomizeSprite();
@@ -2138,8 +2138,8 @@ public class GameMaster : MonoBehaviour {
             // At match end the loser's score is 0. The winner still having 3 means they lost no
             // round. That is shown as flawless, or as a flawless defeat when the computer (P2) won
             // a single-player game.
-            if (ScoreUIScript.GetScoreP1() >= 3 || ScoreUIScript.GetScoreP2() >= 3) {
-                if (ScoreUIScript.GetScoreP2() >= 3 && !IsTwoPlayerGame) {
+            if (ScoreUIScript.GetScoreP1() >= ScoreNeededToWin || ScoreUIScript.GetScoreP2() >= ScoreNeededToWin) {
+                if (ScoreUIScript.GetScoreP2() >= ScoreNeededToWin && !IsTwoPlayerGame) {
                     VictoryScreenFLAWLESSText.SetActive(false);
                     VictoryScreenNormalText.SetActive(false);
                     VictoryScreenDEFEATText.SetActive(false);

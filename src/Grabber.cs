@@ -334,7 +334,7 @@ public class Grabber : MonoBehaviour {
                         // Hard hits need squared speed above 500 (about 22.4 units/s), or above
                         // 450 (about 21.2) on a Head-tagged body. 90% of them show a strike
                         // message above the hand; the rest show a celebration.
-                        if (rb.velocity.sqrMagnitude > 500f || (coll.gameObject.tag == "Head" && rb.velocity.sqrMagnitude > 450f))
+                        if (rb.velocity.sqrMagnitude > sqrMagnitudeCountLimit || (coll.gameObject.tag == "Head" && rb.velocity.sqrMagnitude > 450f))
                         {
                             if (Random.Range(0f, 1f) < 0.9f)
                             {

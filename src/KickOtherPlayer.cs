@@ -110,7 +110,7 @@ public class KickOtherPlayer : MonoBehaviour {
                         
                         // Uses own squared speed, so only fast strikes show a message: above 500,
                         // or above 450 on a head.
-                        if(rb.velocity.sqrMagnitude > 500 || coll.gameObject.tag == "Head" && rb.velocity.sqrMagnitude > 450)
+                        if(rb.velocity.sqrMagnitude > sqrMagnitudeCountLimit || coll.gameObject.tag == "Head" && rb.velocity.sqrMagnitude > 450)
                         {
                             // Nine times in ten a strike message, otherwise a celebration
                             // dialogue.
